@@ -1,5 +1,4 @@
 using System;
-using P10Lib;
 
 namespace CYVENIA.Meteo.Service
 {

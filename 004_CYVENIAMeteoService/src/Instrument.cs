@@ -15,6 +15,11 @@ namespace CYVENIA.Meteo.Service
         
         protected Queue<T> h = new Queue<T>();
 
+        protected Queue<T> Packets
+        {
+            get { return h; }
+        }
+
         public Instrument()
         { }
 

@@ -1,4 +1,3 @@
-using P10Lib;
 
 namespace CYVENIA.Meteo.Service
 {
