@@ -15,7 +15,9 @@ namespace CYVENIA.Meteo.Service
             Periodical = 0,
             Single = 1,
             Waiting = 2,
-            Synchronization = 4
+            Synchronization = 4,
+            ShowCloudbase = 5,
+            ShowCloudbaseAndGlobalBrightness = 6
         }
 
         public enum MeasuringStates

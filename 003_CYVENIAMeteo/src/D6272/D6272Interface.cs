@@ -27,7 +27,7 @@ namespace CYVENIA.Meteo.D6272
 
         string Status { get; set; }
 
-        void AddListMessToListState(List<string> listMess, Color color);
+        void AddListMessToListState(IList<string> listMess, Color color);
 
         void ChangeGeneralStatus(string state, Color color);
 

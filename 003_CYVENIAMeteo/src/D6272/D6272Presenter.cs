@@ -307,7 +307,7 @@ namespace CYVENIA.Meteo.D6272
                             instrument.Measuring[2],
                             instrument.Measuring.Vertical,
                             answer);
-                        if(instrument.MeasuringState == SD01.MeasuringStates.VV_signal)
+                        if(instrument.MeasuringState == SD01.MeasuringStates.Vertical)
                             iView.SetVV(true);
                         else iView.SetVV(false);
                         break;                                   
@@ -357,6 +357,8 @@ namespace CYVENIA.Meteo.D6272
         /// </summary>
         protected void UpdateData(object sender, TimerEventArgs e)
         {
+            if (instrument.NewAverage == null)
+                return;
             string answer = "";
             switch (instrument.Mode)
             {
