@@ -1,8 +1,5 @@
 using System;
 using System.IO;
-using SerialData = System.IO.Ports.SerialData;
-using SerialDataReceivedEventArgs = System.IO.Ports.SerialDataReceivedEventArgs;
-using System.Reflection;
 using System.Linq;
 using System.Threading;
 using CYVENIA.Communication;
@@ -12,8 +9,8 @@ namespace CYVENIA.Tests
 {
     public class CommunicationTests : IDisposable
     {
-        readonly string portName = Environment.GetEnvironmentVariable("SERIAL_PORT") ?? "/dev/ttyS90";
-        readonly FileStream peer = new FileStream(Environment.GetEnvironmentVariable("SERIAL_PEER") ?? "/tmp/ttyS90.peer", FileMode.Open, FileAccess.ReadWrite);
+        readonly string portName = Pty.PortName;
+        readonly FileStream peer = Pty.OpenPeer();
         SerialPort port;
 
         public void Dispose()
@@ -80,29 +77,6 @@ namespace CYVENIA.Tests
             Assert.Equal(new byte[] { 4 }, data);
         }
 
-        void RaiseDataReceived()
-        {
-            var args = (SerialDataReceivedEventArgs)Activator.CreateInstance(typeof(SerialDataReceivedEventArgs), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { SerialData.Chars }, null);
-            typeof(SerialPort).GetMethod("DataReceived", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(port, new object[] { null, args });
-        }
-
-        void WritePeer(byte[] frame)
-        {
-            peer.Write(frame, 0, frame.Length);
-            peer.Flush();
-            Thread.Sleep(200);
-        }
-
-        static byte[] D6272Frame(int dataLength)
-        {
-            var frame = new byte[dataLength + 4];
-            frame[0] = 0x01;
-            for (int i = 1; i < frame.Length - 1; i++)
-                frame[i] = (byte)(0x30 + i % 10);
-            frame[frame.Length - 1] = 0x04;
-            return frame;
-        }
-
         [Fact]
         public void D6272FrameReachesHubAndChannelOne()
         {
@@ -112,9 +86,8 @@ namespace CYVENIA.Tests
             port.Channels[0].PacketReceived += (s, e) => onChannel = e.Packet;
             port.Channels[1].PacketReceived += (s, e) => onOther = e.Packet;
 
-            var frame = D6272Frame(49);
-            WritePeer(frame);
-            RaiseDataReceived();
+            var frame = Pty.D6272Frame(Enumerable.Range(0, 49).Select(i => (byte)(0x30 + i % 10)).ToArray());
+            Pty.Send(peer, port, frame);
 
             Assert.Equal(1, onHub.Channel);
             Assert.Same(onHub, onChannel);
@@ -131,8 +104,7 @@ namespace CYVENIA.Tests
             port.Channels[0].PacketReceived += (s, e) => received.Enqueue(e);
             port.Open();
 
-            WritePeer(D6272Frame(40));
-            RaiseDataReceived();
+            Pty.Send(peer, port, Pty.D6272Frame(new byte[40]));
             Thread.Sleep(1000);
 
             Assert.All(received, e => Assert.ThrowsAny<Exception>(() => e.Packet));

@@ -27,7 +27,7 @@ namespace CYVENIA.Meteo.Container
             if (!DesignMode)
             {
                 // Заполняем список com-портов
-                string[] portsNames = SerialPort.GetPortNames();
+                string[] portsNames = SerialPort.GetPortNames().ToArray();
 
                 foreach (string portName in portsNames)
                     TreeConnectionView.Nodes.Add(new LinkTreeElement(new SerialPort(portName, 1200)));
