@@ -226,5 +226,40 @@ namespace CYVENIA.Tests
                 handler.LoadFromElement(saved);
             }
         }
+    
+        static string FindCommandLine(string program)
+        {
+            for (var end = DateTime.Now.AddSeconds(10); DateTime.Now < end; System.Threading.Thread.Sleep(100))
+                foreach (var process in Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)))
+                {
+                    string commandLine;
+                    try { commandLine = File.ReadAllText(Path.Combine(process, "cmdline")).Replace('\0', ' '); }
+                    catch (IOException) { continue; }
+                    catch (UnauthorizedAccessException) { continue; }
+                    if (commandLine.Contains(program))
+                    {
+                        System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(process))).Kill();
+                        return commandLine;
+                    }
+                }
+            return null;
+        }
+
+        [Fact]
+        public void MenuStartsTheChartAndReportViewersOnThisDevicesData()
+        {
+            Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            try
+            {
+                window.ContextMenuStrip.Items[2].PerformClick();
+                Assert.Contains("CYVENIA.Chart.exe DATA/Port T1 - D6272 (D6272Tests) Layer_1 Layer_2 Layer_3 VV", FindCommandLine("CYVENIA.Chart.exe"));
+                window.ContextMenuStrip.Items[3].PerformClick();
+                Assert.Contains("CYVENIA.Report.exe DATA/Port T1 - D6272 (D6272Tests)", FindCommandLine("CYVENIA.Report.exe"));
+            }
+            finally
+            {
+                WorkingFolder.Enter();
+            }
+        }
     }
 }
