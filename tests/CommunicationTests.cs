@@ -40,7 +40,9 @@ namespace CYVENIA.Tests
         {
             var names = SerialPort.GetPortNames();
             Assert.Contains(portName, names);
-            Assert.True(names.IndexOf("/dev/ttyS2") < names.IndexOf("/dev/ttyS10") || !names.Contains("/dev/ttyS10"));
+            var sorted = new System.Collections.Generic.List<string>(names);
+            sorted.Sort(Custom.ComparePortNames);
+            Assert.Equal(sorted, names);
             Assert.True(Custom.ComparePortNames("COM2", "COM10") < 0);
             Assert.True(Custom.ComparePortNames("/dev/ttyUSB0", "/dev/ttyS1") < 0);
             Assert.True(Custom.ComparePortNames("/dev/ttyS1", "/dev/ttyUSB1") < 0);
