@@ -16,7 +16,10 @@ namespace CYVENIA.Tests
         public void Dispose()
         {
             if (port != null)
+            {
+                port.Close();
                 port.Dispose();
+            }
             peer.Dispose();
         }
 
@@ -89,7 +92,8 @@ namespace CYVENIA.Tests
             port.Channels[1].PacketReceived += (s, e) => onOther = e.Packet;
 
             var frame = Pty.D6272Frame(Enumerable.Range(0, 49).Select(i => (byte)(0x30 + i % 10)).ToArray());
-            Pty.Send(peer, port, frame);
+            Pty.Send(peer, frame);
+            SpinWait.SpinUntil(() => onHub != null, 5000);
 
             Assert.Equal(1, onHub.Channel);
             Assert.Same(onHub, onChannel);
@@ -106,7 +110,7 @@ namespace CYVENIA.Tests
             port.Channels[0].PacketReceived += (s, e) => received.Enqueue(e);
             port.Open();
 
-            Pty.Send(peer, port, Pty.D6272Frame(new byte[40]));
+            Pty.Send(peer, Pty.D6272Frame(new byte[40]));
             Thread.Sleep(1000);
 
             Assert.All(received, e => Assert.ThrowsAny<Exception>(() => e.Packet));

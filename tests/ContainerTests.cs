@@ -104,8 +104,8 @@ namespace CYVENIA.Tests
             Assert.True(Pty.IsOpen(Port));
 
             Port.ReceiveTimeout = TimeSpan.FromMilliseconds(800);
-            Pty.Send(peer, Port, Pty.D6272Frame(D6272Tests.Packet('1', "01500", "-----", "-----", "000000000000")));
-            Ui.Pump();
+            Pty.Send(peer, Pty.D6272Frame(D6272Tests.Packet('1', "01500", "-----", "-----", "000000000000")));
+            Ui.Pump(5000, () => Node.Text.EndsWith("Онлайн"));
             Assert.Equal(Pty.PortName + ": D6272: Онлайн", Node.Text);
             Assert.Equal("1500", window.Controls.Find("averageLabel", true).Single().Text);
             Assert.Equal(2000, (double?)typeof(LinkTreeElement).GetField("threshold", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Node));

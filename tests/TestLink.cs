@@ -58,8 +58,7 @@ namespace CYVENIA.Tests
     }
 
     /// <summary>
-    /// The device's end of the pty of stubs/serial, and the port's own DataReceived handler,
-    /// which Mono never raises.
+    /// The device's end of the pty of stubs/serial.
     /// </summary>
     static class Pty
     {
@@ -70,13 +69,10 @@ namespace CYVENIA.Tests
             return new FileStream(Environment.GetEnvironmentVariable("SERIAL_PEER") ?? "/tmp/ttyS90.peer", FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
         }
 
-        public static void Send(FileStream peer, SerialPort port, byte[] frame)
+        public static void Send(FileStream peer, byte[] frame)
         {
             peer.Write(frame, 0, frame.Length);
             peer.Flush();
-            Thread.Sleep(200);
-            var args = Activator.CreateInstance(typeof(System.IO.Ports.SerialDataReceivedEventArgs), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { System.IO.Ports.SerialData.Chars }, null);
-            typeof(SerialPort).GetMethod("DataReceived", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(port, new object[] { null, args });
         }
 
         /// <summary>
@@ -120,9 +116,9 @@ namespace CYVENIA.Tests
             timer.Start();
         }
 
-        public static void Pump(int milliseconds = 300)
+        public static void Pump(int milliseconds = 300, Func<bool> until = null)
         {
-            for (var end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; Thread.Sleep(10))
+            for (var end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end && (until == null || !until()); Thread.Sleep(10))
                 Application.DoEvents();
         }
     }

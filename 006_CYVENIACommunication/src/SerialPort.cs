@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Ports;
+using System.Reflection;
 using System.Text;
+using System.Threading;
 
 namespace CYVENIA.Communication {
     /// <summary>
@@ -119,6 +121,30 @@ namespace CYVENIA.Communication {
             this.serialPort.Open();
             // The timer runs only while the port is open, and Close stops it again.
             this.ResetTimer();
+            if( Type.GetType( "Mono.Runtime" ) != null ) {
+                this.reader = new Thread( Read ) { IsBackground = true };
+                this.reader.Start();
+            }
+        }
+
+        /// <summary>
+        /// Mono never raises DataReceived, so there the port reads in a thread of its own until it
+        /// is closed.
+        /// </summary>
+        private Thread reader;
+
+        private void Read() {
+            var e = ( SerialDataReceivedEventArgs ) Activator.CreateInstance( typeof( SerialDataReceivedEventArgs ), BindingFlags.Instance | BindingFlags.NonPublic, null, new Object[] { SerialData.Chars }, null );
+            try {
+                while( this.serialPort.IsOpen ) {
+                    if( this.serialPort.BytesToRead > 0 )
+                        this.DataReceived( this.serialPort, e );
+                    else
+                        Thread.Sleep( 10 );
+                }
+            } catch( Exception ) {
+                // The port was closed while the thread was checking it.
+            }
         }
 
         /// <summary>
@@ -127,6 +153,10 @@ namespace CYVENIA.Communication {
         public override void Close() {
             this.serialPort.Close();
             this.StopTimer();
+            // A read that is still waiting for the rest of a frame ends within ReadTimeout, before
+            // a port opened next can reuse its handle.
+            if( this.reader != null && this.reader != Thread.CurrentThread )
+                this.reader.Join();
         }
 
         private void DataReceived( System.Object sender, SerialDataReceivedEventArgs e ) {
