@@ -34,7 +34,16 @@ namespace CYVENIA.Meteo.Example
                 return 1;
             }
 
-            IInstrument instrument = Instruments[args[0]](Encoding.ASCII.GetBytes(args[1]));
+            IInstrument instrument;
+            try
+            {
+                instrument = Instruments[args[0]](Encoding.ASCII.GetBytes(args[1]));
+            }
+            catch (Exception ex) when (ex is ArgumentException || ex is FormatException)
+            {
+                Console.Error.WriteLine(ex.Message);
+                return 1;
+            }
             DataRecorder recorder = new DataRecorder(Path.Combine("DATA", args[0]));
             DateTime now = DateTime.Now;
             recorder.Record(instrument, now);
