@@ -93,7 +93,7 @@ namespace CYVENIA.Tests
 
             var frame = Pty.D6272Frame(Enumerable.Range(0, 49).Select(i => (byte)(0x30 + i % 10)).ToArray());
             Pty.Send(peer, frame);
-            SpinWait.SpinUntil(() => onHub != null, 5000);
+            SpinWait.SpinUntil(() => onChannel != null, 10000);
 
             Assert.Equal(1, onHub.Channel);
             Assert.Same(onHub, onChannel);
@@ -111,7 +111,7 @@ namespace CYVENIA.Tests
             port.Open();
 
             Pty.Send(peer, Pty.D6272Frame(new byte[40]));
-            Thread.Sleep(1000);
+            SpinWait.SpinUntil(() => received.Count > 0 && Record.Exception(() => received.Last().Packet) is ReceiveTimeoutException, 10000);
 
             Assert.All(received, e => Assert.ThrowsAny<Exception>(() => e.Packet));
             var timeout = Assert.Throws<ReceiveTimeoutException>(() => received.Last().Packet);

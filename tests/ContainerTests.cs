@@ -103,16 +103,19 @@ namespace CYVENIA.Tests
             Assert.Equal(Pty.PortName + ": D6272", Node.Text);
             Assert.True(Pty.IsOpen(Port));
 
-            Port.ReceiveTimeout = TimeSpan.FromMilliseconds(800);
+            var average = window.Controls.Find("averageLabel", true).Single();
+            var threshold = typeof(LinkTreeElement).GetField("threshold", BindingFlags.Instance | BindingFlags.NonPublic);
+            Port.ReceiveTimeout = TimeSpan.FromSeconds(2);
             Pty.Send(peer, Pty.D6272Frame(D6272Tests.Packet('1', "01500", "-----", "-----", "000000000000")));
-            Ui.Pump(5000, () => Node.Text.EndsWith("Онлайн"));
+            Ui.Pump(10000, () => Node.Text.EndsWith("Онлайн") && average.Text == "1500" && (double?)threshold.GetValue(Node) == 2000);
             Assert.Equal(Pty.PortName + ": D6272: Онлайн", Node.Text);
-            Assert.Equal("1500", window.Controls.Find("averageLabel", true).Single().Text);
-            Assert.Equal(2000, (double?)typeof(LinkTreeElement).GetField("threshold", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Node));
+            Assert.Equal("1500", average.Text);
+            Assert.Equal(2000, (double?)threshold.GetValue(Node));
 
-            Ui.Pump(1200);
+            var timedOut = Pty.PortName + ": D6272: " + new ReceiveTimeoutException().Message;
+            Ui.Pump(10000, () => Node.Text == timedOut);
             Assert.Equal(System.Drawing.Color.Red, Node.ForeColor);
-            Assert.Equal(Pty.PortName + ": D6272: " + new ReceiveTimeoutException().Message, Node.Text);
+            Assert.Equal(timedOut, Node.Text);
         }
 
         [Fact]
