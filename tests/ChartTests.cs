@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CYVENIA.Chart;
 using Xunit;
@@ -46,6 +48,20 @@ namespace CYVENIA.Tests
             new YmlParser(path, "Layer_1", "Layer_2", "Layer_3", "VV").ReadData(Day.AddDays(1), Day.AddDays(1), out time, out values);
             Assert.Empty(time);
             Assert.Throws<ArgumentException>(() => new YmlParser(Path.Combine(path, "нет")));
+
+            var wind = Directory.CreateDirectory(Path.Combine(WorkingFolder.Path, "DATA", "Port 7 - SF03")).FullName;
+            File.WriteAllText(Path.Combine(wind, "2026-03-10.YML"), "- '12:00:00': {Speed: 4.5, Angle: 12.3, State: 'Correct'}\n");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                new YmlParser(wind).ReadData(Day, Day, out time, out values);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(new[] { 4.5 }, values[0]);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 
@@ -88,8 +89,8 @@ namespace CYVENIA.Chart
                 {
                     try
                     {
-                        // When keys is null the checks are skipped but keys[0] then throws, so
-                        // every line is dropped by the catch and nothing is collected.
+                        // When keys is null the checks are skipped and every value is read from
+                        // the first field after '{'.
                         if (keys != null && Line.IndexOf(keys[0]) < 0)
                         {
                             continue;
@@ -99,19 +100,19 @@ namespace CYVENIA.Chart
                         // accepted line overwrites it because the indexes only advance after all
                         // four keys match.
                         time[timeIndex] = date + GetTime(Line);
-                        values[valueIndex] = GetValue(Line, keys[0]);
+                        values[valueIndex] = GetValue(Line, keys?[0]);
                         if (keys != null && Line.IndexOf(keys[1]) < 0)
                         {
                             continue;
                         }
                         time[timeIndex] = date + GetTime(Line);
-                        temps[valueIndex] = GetValue(Line, keys[1]);
+                        temps[valueIndex] = GetValue(Line, keys?[1]);
                         if (keys != null && Line.IndexOf(keys[2]) < 0)
                         {
                             continue;
                         }
                         time[timeIndex] = date + GetTime(Line);
-                        rains[valueIndex] = GetValue(Line, keys[2]);
+                        rains[valueIndex] = GetValue(Line, keys?[2]);
                         if (keys != null && Line.IndexOf(keys[3]) < 0)
                         {
                             continue;
@@ -120,9 +121,9 @@ namespace CYVENIA.Chart
                         // The extracted text keeps the space after the colon and the quotes, so
                         // only the exact form " 'Yes'" matches; a matching line stores its first
                         // reading, any other gets -1.
-                        if (GetStringValue(Line, keys[3]) == " 'Yes'")
+                        if (GetStringValue(Line, keys?[3]) == " 'Yes'")
                         {
-                            type[valueIndex] = GetValue(Line, keys[0]);
+                            type[valueIndex] = GetValue(Line, keys?[0]);
                         }
                         else
                         {
@@ -182,8 +183,9 @@ namespace CYVENIA.Chart
             }
             len = line.IndexOf(',', start) - start;
             double value;
-            // An unparsable number becomes -1 instead of throwing.
-            return double.TryParse(line.Substring(start, len), out value) ? value : -1;
+            // An unparsable number becomes -1 instead of throwing. The recorder writes a point as
+            // the decimal separator whatever the culture.
+            return double.TryParse(line.Substring(start, len), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) ? value : -1;
         }
 
         private static string GetStringValue(string line, string name)

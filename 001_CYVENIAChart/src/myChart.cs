@@ -197,7 +197,8 @@ namespace CYVENIA.Chart
         }
 
         /// <summary>
-        /// Points are cleared but the series themselves are kept, so SetData can reuse them.
+        /// Points and day labels are cleared but the series themselves are kept, so SetData can
+        /// reuse them.
         /// </summary>
         public void Reset()
         {
@@ -205,6 +206,7 @@ namespace CYVENIA.Chart
             {
                 Series[i].Points.Clear();
             }
+            ChartAreas[0].AxisX.CustomLabels.Clear();
             InSize();
         }
 
