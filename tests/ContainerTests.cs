@@ -22,6 +22,17 @@ namespace CYVENIA.Tests
         public event EventHandler<StormEventArgs> Storm;
     }
 
+    [System.ComponentModel.Description("Узел")]
+    public class NodeHandler : TreeNode, IHandler
+    {
+        public NodeHandler(ILink link) { }
+        string IHandler.Name { get; set; }
+        void IHandler.Close() { }
+        public XmlElement FillXmlElement(XmlElement xmlElement) { return xmlElement; }
+        public void LoadFromElement(XmlElement xmlElement) { }
+        public event EventHandler<StormEventArgs> Storm;
+    }
+
     public class ContainerTests : IDisposable
     {
         const string Handler = "<Handler type='D6272Form' name='Мачта' x='30' y='20' width='340' height='360'><Parameters><Criteria><Day time='08:00:00'><Threshold>2000</Threshold><Threshold>2500</Threshold></Day><Night time='20:00:00'><Threshold>500</Threshold><Threshold>1000</Threshold><Threshold>1500</Threshold><Threshold>2000</Threshold></Night></Criteria></Parameters></Handler>";
@@ -180,6 +191,16 @@ namespace CYVENIA.Tests
             Assert.Empty(container.MdiChildren);
             Assert.Equal(Pty.PortName, Node.Text);
             Assert.False(Pty.IsOpen(Port));
+        }
+
+        [Fact]
+        public void TreeNodeHandlerLeavesTheTreeWhenRemoved()
+        {
+            Start("<Connection type='SerialPort' name='" + Pty.PortName + "' rate='1200'><Handler type='NodeHandler' /></Connection>");
+            Assert.IsType<NodeHandler>(Node.Nodes.Cast<TreeNode>().Single());
+
+            Node.ContextMenuStrip.Items[2].PerformClick();
+            Assert.Empty(Node.Nodes);
         }
 
         [Fact]

@@ -43,6 +43,7 @@ namespace CYVENIA.Meteo.Container
             ChoiceDeviceForm choiceForm = new ChoiceDeviceForm(this.link);
             if (choiceForm.ShowDialog() == DialogResult.OK)
                 AddDevice(choiceForm.TakenType, null, null);
+            choiceForm.Dispose();
         }
 
         /// <summary>
@@ -190,11 +191,12 @@ namespace CYVENIA.Meteo.Container
                 iHandler.Name = renameDialogForm.Value;
                 this.Title = new Descriptor(iHandler.GetType()).ToString(iHandler.Name);
             }
+            renameDialogForm.Dispose();
         }
 
         /// <summary>
-        /// Returns the node to its unassigned state: launch menu, empty title, handler closed, and
-        /// hub port closed.
+        /// Returns the node to its unassigned state: launch menu, empty title, handler closed and
+        /// taken out of the tree, and hub port closed.
         /// </summary>
         void RemoveDeviceMenuItemClick(object sender, EventArgs e)
         {
@@ -204,6 +206,8 @@ namespace CYVENIA.Meteo.Container
 
             if (iHandler != null)
             {
+                if (iHandler is TreeNode)
+                    Nodes.Remove((TreeNode)iHandler);
                 iHandler.Close();
                 iHandler = null;
             }
