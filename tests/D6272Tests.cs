@@ -126,12 +126,14 @@ namespace CYVENIA.Tests
         [Fact]
         public void TimeoutAndBadPacketShowAccident()
         {
+            var normal = Find<Control>("averageLabel").ForeColor;
             link.Deliver(Packet('1', "01500", "-----", "-----", "000000000000"));
             var timeout = new ReceiveTimeoutException();
             link.Deliver(timeout);
             Assert.Equal("Авария!", Find<Label>("generalStatusLabel").Text);
             Assert.Equal(new[] { "Авария", timeout.Message }, Messages(Color.Red));
             Assert.Equal("", Find<Control>("averageLabel").Text.Trim());
+            Assert.Equal(normal, Find<Control>("averageLabel").ForeColor);
 
             link.Deliver(new byte[10]);
             Assert.Equal("Авария!", Find<Label>("generalStatusLabel").Text);
@@ -185,6 +187,11 @@ namespace CYVENIA.Tests
         [Fact]
         public void ControlDialogSendsTheInstrumentsCommands()
         {
+            string title = null;
+            Ui.WhenShown<D6272ControlDialog>(shown => { title = shown.Text; shown.Close(); });
+            window.ContextMenuStrip.Items[0].PerformClick();
+            Assert.Equal(window.Text, title);
+
             var dialog = new D6272ControlDialog(link, new SD01());
             dialog.Show();
             var interval = (NumericUpDown)dialog.Controls.Find("intervalUpDown", true).Single();

@@ -15,18 +15,27 @@ namespace CYVENIA.Meteo
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         /// <summary>
-        /// Fully transparent black marks the default colour as not yet captured; the first paint
-        /// replaces it with the real ForeColor.
+        /// Fully transparent black marks the default colour as not yet captured; the first paint,
+        /// or the first change of colour by this label, replaces it with the real ForeColor.
         /// </summary>
-        Color DefaultColor = Color.FromArgb(0, 0, 0, 0);
+        Color defaultColor = Color.FromArgb(0, 0, 0, 0);
+
+        Color DefaultColor
+        {
+            get
+            {
+                if (defaultColor.A == 0)
+                    defaultColor = this.ForeColor;
+                return defaultColor;
+            }
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            // Captured only once, so a later storm colour is never taken as the default. Until the
-            // first paint, resetting to DefaultColor sets a transparent colour.
-            if (DefaultColor.A == 0)
+            // Captured only once, so a later storm colour is never taken as the default.
+            if (defaultColor.A == 0)
             {
-                DefaultColor = this.ForeColor;
+                defaultColor = this.ForeColor;
             }
             e.Graphics.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
             base.OnPaint(e);
@@ -95,7 +104,7 @@ namespace CYVENIA.Meteo
         /// <summary>
         /// Если шторм
         /// </summary>
-        public bool Sthorm { set { ForeColor = value == true ? StormColor : DefaultColor; } }
+        public bool Sthorm { set { Color color = DefaultColor; ForeColor = value == true ? StormColor : color; } }
         /// <summary>
         /// Clean up any resources being used.
         /// </summary>		

@@ -385,8 +385,7 @@ namespace CYVENIA.Meteo.D6272
         {
             D6272ControlDialog dialog = new D6272ControlDialog(iLink, instrument);
 
-            // The title is set through Invoke, before the dialog is shown.
-            dialog.Invoke(new Action(() => dialog.Text = Text));
+            dialog.Text = Text;
 
             dialog.ShowDialog();
         }
@@ -402,7 +401,7 @@ namespace CYVENIA.Meteo.D6272
             DateTime date = dtPrev;
             string path = Directory.GetCurrentDirectory() + "\\DATA\\";
             // isNight is never changed, so the one-day shift under !isNight is never applied.
-            // Every line's time is built on dtPrev's date.
+            // Each line's time is built on the date of the file it is read from.
             bool isNight = true;                                                                        // true - ночь, false - день
             int score = -1;
             int shift = 1;                                                       // Смещение на 1 день
@@ -510,7 +509,7 @@ namespace CYVENIA.Meteo.D6272
                         while ((line = sr.ReadLine()) != null)
                         {
                             // Формирование системного времени
-                            timeToLook = new DateTime(dtPrev.Year, dtPrev.Month, dtPrev.Day);
+                            timeToLook = new DateTime(date.Year, date.Month, date.Day);
                             timeToLook = timeToLook.AddHours(Int32.Parse(line.Substring(3, 2)));
                             timeToLook = timeToLook.AddMinutes(Int32.Parse(line.Substring(6, 2)));
                             timeToLook = timeToLook.AddSeconds(Int32.Parse(line.Substring(9, 2)));
