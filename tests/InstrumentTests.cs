@@ -187,6 +187,7 @@ namespace CYVENIA.Tests
 
             var d6257 = D6257.Parse(P("<9x1"));
             Assert.True(d6257.Shines);
+            Assert.True(d6257.Shining.Shines);
             Assert.Equal(D6257.State.Heating | D6257.State.ShortCircuit, d6257.State);
         }
 

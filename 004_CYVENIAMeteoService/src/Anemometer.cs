@@ -21,6 +21,7 @@ namespace CYVENIA.Meteo.Service
             : base(anemometer)
         {
             this.period = anemometer.period;
+            this.minor = anemometer.minor;
             this.maximum = anemometer.maximum;
             this.gust = anemometer.gust;
             this.storage = anemometer.storage;

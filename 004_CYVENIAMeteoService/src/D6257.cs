@@ -45,11 +45,12 @@ namespace CYVENIA.Meteo.Service
 				get { return sun_shining; }
 			}
 
-			private Sunshining sun_shining = new Sunshining(false);
+			private Sunshining sun_shining;
 
 			internal Argument(State state, bool shining): base(shining)
 			{
 				this.state = state;
+				this.sun_shining = new Sunshining(shining);
 			}
 
 			public static State GetStatus(byte s)

@@ -12,7 +12,7 @@ namespace CYVENIA.Meteo.Service
 		{
 			if (packet == null)
 				throw new ArgumentNullException();
-			if (packet.Length < 9)
+			if (packet.Length < 16)
 				throw new ArgumentOutOfRangeException();
 			byte[] data = new byte[packet.Length];
 			Array.Copy(packet, data, data.Length);

@@ -139,7 +139,7 @@ namespace CYVENIA.Meteo.Service
             int year = local_time.Year;
             int year4 = year - 4 * (year / 4); //it's the equal to the year % 4
 
-            year4 = 1 - year4;
+            year4 = year4 == 0 ? 1 : 0;
 
             // T is the day of the year expressed as an angle in radians.
             double T = 2 * Math.PI * local_time.DayOfYear / (365 + year4);

@@ -134,6 +134,7 @@ namespace CYVENIA.Meteo.Service
 				// Criteria is replaced only when the dialog closes with OK.
 				if (dialog.ShowDialog() == DialogResult.OK)
 					Criteria = dialog.Criteria;
+				dialog.Dispose();
 			}
 		}
 

@@ -91,7 +91,7 @@ namespace CYVENIA.Meteo.Service
                 {
                     // If the interval began on an earlier day, only the time since midnight counts
                     // toward today.
-                    if (start_shining.Value.DayOfYear < Shining.TrueTime.DayOfYear)
+                    if (start_shining.Value.Date < Shining.TrueTime.Date)
                         return Shining.TrueTime.TimeOfDay;
                     else
                         return dayShining + (measuring.TrueTime - start_shining.Value);

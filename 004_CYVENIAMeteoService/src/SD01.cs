@@ -135,8 +135,7 @@ namespace CYVENIA.Meteo.Service
         }
 
         /// <summary>
-        /// Packets shorter than 16 bytes are rejected, yet later steps read up to byte 43, so a
-        /// shorter packet throws there.
+        /// Packets shorter than 44 bytes are rejected, as later steps read up to byte 43.
         /// </summary>
         public void Readin(byte[] packet)
         {
@@ -145,7 +144,7 @@ namespace CYVENIA.Meteo.Service
                 throw new ArgumentNullException();
             }
             DateTime now = DateTime.Now;
-            if (packet.Length < 16)
+            if (packet.Length < 44)
             {
                 throw new ArgumentOutOfRangeException("packet");
             }

@@ -203,9 +203,8 @@ namespace CYVENIA.Meteo.Service
             // an earlier long packet.
             long_base_coefficient = temperature = near_base_coefficient = null;
             // The optional block needs 27 bytes: temperature at 13–16, the long coefficient at
-            // 17–21 and the near coefficient at 22–26. Any length from 23 to 26 passes this check
-            // but runs past the end of the packet.
-            if (packet.Length > 22)
+            // 17–21 and the near coefficient at 22–26.
+            if (packet.Length > 26)
             {
                 temperature = Custom.GetDouble(packet, 13, 4, 1);
                 long_base_coefficient = Custom.GetDouble(packet, 17, 5, 4);

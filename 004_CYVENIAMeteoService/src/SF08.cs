@@ -63,7 +63,7 @@ namespace CYVENIA.Meteo.Service {
             // Subchannels above 1 sit in consecutive 6-byte fields from offset 3, so subchannel 2
             // starts at offset 9.
             if(subchannel > 1) {
-                if(newpacket.Length < 12)
+                if(newpacket.Length < 3 + 6 * subchannel + 3)
                     throw new ArgumentOtherDeviceException();
 
                 this.Readin(Custom.GetDouble(newpacket, (int)(3 + 6 * (subchannel - 1)), (byte)6, (byte)3));

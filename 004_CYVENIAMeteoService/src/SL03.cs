@@ -90,9 +90,9 @@ namespace CYVENIA.Meteo.Service
             switch (data[0])
             {
             // Format 'd' holds the status at byte 1, a five-character range at 3–7 and a
-            // three-character temperature at 8–10, so it needs at least 10 bytes.
+            // three-character temperature at 8–10, so it needs at least 11 bytes.
             case 100:
-                if (packet.Length < 10)
+                if (packet.Length < 11)
                 {
                     throw new ArgumentOutOfRangeException();
                 }
