@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using CYVENIA.Meteo;
 using CYVENIA.Meteo.Service;
@@ -78,6 +80,28 @@ namespace CYVENIA.Tests
             Assert.Equal(new object[] { 4.5, 12.3, null, null }, new object[] { item.Major, item.Minor1, item.Minor2, item.Status });
 
             Assert.Equal(new object[] { Day.AddHours(12), 4.5, 12.3 }, Rows(Show(path, Day, Day)).Single());
+        }
+
+        [Fact]
+        public void LinesAreReadFieldByFieldWhateverTheCultureAndAnEmptyNewestFile()
+        {
+            var path = Directory.CreateDirectory(Path.Combine(WorkingFolder.Path, "DATA", "Port 8 - SF01")).FullName;
+            File.WriteAllLines(Path.Combine(path, "2026-03-09.YML"), new[] { "- '10:01:00': {MOR: 700}", "- '10:00:00': {MOR: 1500.5, Near: 800, Long: 2500, State: 'Correct', Flags: 3}" });
+            File.WriteAllText(Path.Combine(path, "2026-03-10.YML"), "");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+            try
+            {
+                var reader = new YmlReader(path);
+                Assert.Equal(new[] { "MOR", "Near", "Long", null, null }, new[] { reader.MajorValueName, reader.Minor1ValueName, reader.Minor2ValueName, reader.VerticalValueName, reader.FlagsValueName });
+                var items = reader.ReadData(Day.AddDays(-1), Day.AddDays(-1));
+                Assert.Equal(new object[] { 700.0, null, null, null, null }, new object[] { items[0].Major, items[0].Minor1, items[0].Minor2, items[0].Status, items[0].Flags });
+                Assert.Equal(new object[] { 1500.5, 800.0, 2500.0, " 'Correct'", " 3" }, new object[] { items[1].Major, items[1].Minor1, items[1].Minor2, items[1].Status, items[1].Flags });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace CYVENIA.Report
 {
@@ -55,8 +56,9 @@ namespace CYVENIA.Report
             object major = majorString;
             double tryValue = 0;
             // A value that parses as a number is stored as a double, otherwise as the raw text, so
-            // callers must check the type. Parsing uses the current culture.
-            if (double.TryParse(majorString, out tryValue)) major = tryValue;
+            // callers must check the type. The recorder writes a point as the decimal separator
+            // whatever the culture.
+            if (double.TryParse(majorString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tryValue)) major = tryValue;
             return major;
         }
 
@@ -65,7 +67,7 @@ namespace CYVENIA.Report
             // Each further value is found by skipping one more ':' after '{'. The field order is
             // fixed: major, minor1, minor2, status, flags.
             int first = line.IndexOf(':', line.IndexOf(':', line.IndexOf('{')) + 1);
-            if (first > 0)
+            if (first > line.IndexOf('{'))
             {
                 first++;
                 var flags = line.IndexOf("State:");
@@ -80,7 +82,7 @@ namespace CYVENIA.Report
                     string minorString = line.Substring(first, length);
                     object minor = minorString;
                     double tryValue = 0;
-                    if (double.TryParse(minorString, out tryValue)) minor = tryValue;
+                    if (double.TryParse(minorString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tryValue)) minor = tryValue;
                     return minor;
                 }
             }
@@ -90,7 +92,9 @@ namespace CYVENIA.Report
         private static object GetMinor2Value(string line)
         {
             int first = line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf('{')) + 1) + 1);
-            if (first > 0)
+            // A missing colon gives -1, and the next search then starts over at the time of day,
+            // so only a colon after '{' counts.
+            if (first > line.IndexOf('{'))
             {
                 first++;
                 var flags = line.IndexOf("State:");
@@ -102,7 +106,7 @@ namespace CYVENIA.Report
                     string minorString = line.Substring(first, length);
                     object minor = minorString;
                     double tryValue = 0;
-                    if (double.TryParse(minorString, out tryValue)) minor = tryValue;
+                    if (double.TryParse(minorString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out tryValue)) minor = tryValue;
                     return minor;
                 }
             }
@@ -112,13 +116,14 @@ namespace CYVENIA.Report
         private static string GetSatus(string line)
         {
             int first = line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf('{')) + 1) + 1) + 1);
-            if (first > 0)
+            if (first > line.IndexOf('{'))
             {
                 first++;
                 var flags = line.IndexOf("State:");
-                // The fourth ':' is the status field only in full-width lines. With fewer values,
-                // "State:" comes earlier and the result is null.
-                if (flags < 0 || flags > first)
+                // The fourth ':' is the status field only in full-width lines, where it is the
+                // colon of "State:" itself. With fewer values, "State:" comes earlier and the
+                // result is null.
+                if (flags < 0 || flags + "State:".Length >= first)
                 {
                     int last = line.IndexOf(',', first);
                     if (last < 0) last = line.IndexOf('}', first);
@@ -131,17 +136,17 @@ namespace CYVENIA.Report
 
 
         /// <summary>
-        /// The fifth colon holds the flags. Like the status, the result is text and is not
-        /// converted to a number.
+        /// The fifth colon holds the flags, which follow the State field when there is one. Like the
+        /// status, the result is text and is not converted to a number.
         /// </summary>
         private static string GetFlagsValue(string line)
         {
             int first = line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf('{')) + 1) + 1) + 1) + 1);
-            if (first > 0)
+            if (first > line.IndexOf('{'))
             {
                 first++;
                 var flags = line.IndexOf("State:");
-                if (flags < 0 || flags > first)
+                if (flags < 0 || flags + "State:".Length < first)
                 {
                     int last = line.IndexOf(',', first);
                     if (last < 0) last = line.IndexOf('}', first);

@@ -13,7 +13,7 @@ namespace CYVENIA.Report
         {
             get
             {
-                var fileName = Path.GetFileName(DataPath);
+                var fileName = Path.GetFileName(DataPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
                 var index = fileName.LastIndexOf(" - ");
                 // Everything after the last " - " in the folder name; for "Plant - CYVENIA" that is
                 // "CYVENIA". With no " - " the whole folder name is returned.
@@ -44,10 +44,11 @@ namespace CYVENIA.Report
             {
                 this.DataPath = datapath;
                 // The pattern keeps only names shaped like dates, so an ordinal sort puts the
-                // newest day last. The code relies on GetFiles returning them in that order.
-                string[] datafiles = Directory.GetFiles(datapath, "????-??-??.YML");
+                // newest day last. A file that is still empty has no line to name the values.
+                string[] datafiles = Directory.GetFiles(datapath, "????-??-??.YML").Where(file => new FileInfo(file).Length > 0).OrderBy(file => file, StringComparer.Ordinal).ToArray();
                 if (datafiles.Length > 0)
                 {
+                    MajorValueName = Minor1ValueName = Minor2ValueName = VerticalValueName = FlagsValueName = null;
                     //Read last yml's line to find value's names
                     string line = File.ReadAllLines(datafiles.Last()).Last();
                     //Major name position
