@@ -188,7 +188,8 @@ namespace CYVENIA.Communication {
         /// </summary>
         private Packet ReadPacketT() {
             String message = "";
-            Boolean PacketStarted = false;
+            // Bytes kept from an earlier call mean a frame has already started.
+            Boolean PacketStarted = this.StackBytesOfPacket.Count > 0;
 
             while( this.serialPort.IsOpen ) {
                 var int1 = this.serialPort.ReadByte();
@@ -418,6 +419,7 @@ namespace CYVENIA.Communication {
                     Array.Copy( this.buffer, newBuffer, length );
                     return new Packet( newBuffer, 0x39 );
                 }
+                this.buffer[i] = ( Byte ) int1;
             }
             throw new InvalidOperationException( "The end of packet was not received" );
         }
