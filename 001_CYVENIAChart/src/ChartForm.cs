@@ -17,7 +17,7 @@ namespace CYVENIA.Chart
         {
             InitializeComponent();
 
-            Text = "График: " + Path.GetFileName(dataPath);
+            Text = "График: " + Path.GetFileName(dataPath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar));
             chart.ChartAreas.Add(new ChartArea("Main"));
             chart.Legends.Add(new Legend());
             foreach (string key in keys)
