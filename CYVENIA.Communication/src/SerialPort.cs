@@ -18,7 +18,7 @@ namespace CYVENIA.Communication {
         private System.IO.Ports.SerialPort serialPort;
 
         /// <summary>
-        /// Holds a byte read past the end of a 1200-baud frame so that ReadPacket________ parses it
+        /// Holds a byte read past the end of a 1200-baud frame so that ReadPacketByStartByte parses it
         /// first. Zero means "nothing held", so a held 0x00 byte is dropped.
         /// </summary>
         private int previous;
@@ -218,15 +218,13 @@ namespace CYVENIA.Communication {
                                 var b = bytes.ToArray();
                                 // GetDigit(0x31) is 1, so every packet of this format is reported
                                 // on channel 1.
-                                var tabl = GetDigit( 0x31 );
-
                                 // Of the 52 bytes, the leading 0x01 and the last two are dropped,
                                 // leaving 49 bytes of payload.
                                 var f = new Byte[b.Length - 3];
 
                                 Array.Copy( b, 1, f, 0, b.Length - 3 );
 
-                                return new Packet( f, tabl );
+                                return new Packet( f, GetDigit( 0x31 ) );
                             } else {
                                 this.StackBytesOfPacket.Clear();
                                 PacketStarted = false;
@@ -241,12 +239,11 @@ namespace CYVENIA.Communication {
                         break;
                 }
             }
-            var value = StackBytesOfPacket.Count.ToString();
-            throw new InvalidOperationException( "КОНЦА пакета не поймали " + message + value );
+            throw new InvalidOperationException( "КОНЦА пакета не поймали " + message + StackBytesOfPacket.Count.ToString() );
 
         }
 
-        private Packet ReadPacket________() {
+        private Packet ReadPacketByStartByte() {
             var stack = new Stack<Int32>();
             var message = "";
 
@@ -321,7 +318,7 @@ namespace CYVENIA.Communication {
                                                 stack.Push( ( Byte ) t );
                                             l = 0;
                                         } else {
-                                            System.Threading.Thread.Sleep( 10 );
+                                            Thread.Sleep( 10 );
                                             l -= 1;
                                         }
                                     } while( l > 0 );
@@ -340,41 +337,40 @@ namespace CYVENIA.Communication {
                         } break;
                 }
             }
-            var value = stack.Count.ToString();
-            throw new InvalidOperationException( "КОНЦА пакета не поймали " + message + value );
+            throw new InvalidOperationException( "КОНЦА пакета не поймали " + message + stack.Count.ToString() );
         }
 
-        private Packet Read_0x0D_0x20_PacketT( Byte[] _bf ) {
+        private Packet Read_0x0D_0x20_PacketT( Byte[] frame ) {
             try {
-                var length = _bf.Length;
+                var length = frame.Length;
                 // The last two bytes before the terminator each carry one CRC8 nibble in their low
                 // 4 bits. The frame is checked as CRC8 first and as CRC16 with a leading address
                 // digit only if that fails.
-                var crc08 = ( ( _bf[length - 3] & 0xF ) << 4 ) + ( _bf[length - 2] & 0xF );
-                var crcCal = Custom.CRC08( _bf, length - 3 );
+                var crc08 = ( ( frame[length - 3] & 0xF ) << 4 ) + ( frame[length - 2] & 0xF );
+                var crcCal = Custom.CRC08( frame, length - 3 );
 
                 if( crc08 == crcCal ) {
                     var newBuffer = new Byte[length - 2];
-                    Array.Copy( _bf, newBuffer, length - 3 );
+                    Array.Copy( frame, newBuffer, length - 3 );
 
                     return new Packet( newBuffer, 0 );
                 } else {
-                    var crc16 = ( GetDigit( _bf[length - 5] ) << 12 ) +
-                        ( GetDigit( _bf[length - 4] ) << 8 ) +
-                        ( GetDigit( _bf[length - 3] ) << 4 ) +
-                        GetDigit( _bf[length - 2] );
-                    var crc16Cal = Custom.CRC16( _bf, length - 5 );
+                    var crc16 = ( GetDigit( frame[length - 5] ) << 12 ) +
+                        ( GetDigit( frame[length - 4] ) << 8 ) +
+                        ( GetDigit( frame[length - 3] ) << 4 ) +
+                        GetDigit( frame[length - 2] );
+                    var crc16Cal = Custom.CRC16( frame, length - 5 );
 
                     if( crc16 == crc16Cal ) {
-                        var address = GetDigit( _bf[0] );
+                        var address = GetDigit( frame[0] );
                         var newBuffer = new Byte[length - 6];
-                        Array.Copy( _bf, 1, newBuffer, 0, length - 6 );
+                        Array.Copy( frame, 1, newBuffer, 0, length - 6 );
 
                         return new Packet( newBuffer, address );
                     }
 
                     var closeRegion = new Byte[length - 2];
-                    Array.Copy( _bf, closeRegion, length - 3 );
+                    Array.Copy( frame, closeRegion, length - 3 );
 
                     // Channel −1 marks a frame whose checksum matched neither form. Any exception
                     // while slicing, such as a frame that is too short, gives three zero bytes on
@@ -386,20 +382,20 @@ namespace CYVENIA.Communication {
             }
         }
 
-        private Packet Read_0x0D_0x20_Packet( Byte[] _bf ) {
+        private Packet Read_0x0D_0x20_Packet( Byte[] frame ) {
             try {
-                var length = _bf.Length;
-                var crc08 = ( ( _bf[length - 3] & 0xF ) << 4 ) + ( _bf[length - 2] & 0xF );
-                var crcCal = Custom.CRC08( _bf, length - 3 );
+                var length = frame.Length;
+                var crc08 = ( ( frame[length - 3] & 0xF ) << 4 ) + ( frame[length - 2] & 0xF );
+                var crcCal = Custom.CRC08( frame, length - 3 );
 
                 if( crc08 == crcCal ) {
                     var newBuffer = new Byte[length - 2];
-                    Array.Copy( _bf, newBuffer, length - 3 );
+                    Array.Copy( frame, newBuffer, length - 3 );
 
                     return new Packet( newBuffer, 1 );
                 } else {
                     var closeRegion = new Byte[length - 2];
-                    Array.Copy( _bf, closeRegion, length - 3 );
+                    Array.Copy( frame, closeRegion, length - 3 );
 
                     return new Packet( closeRegion, -1 );
                 }
@@ -451,7 +447,7 @@ namespace CYVENIA.Communication {
                                     this.previous = int1;
                                 count = 0;
                             } else {
-                                System.Threading.Thread.Sleep( 10 );
+                                Thread.Sleep( 10 );
                                 count -= 1;
                             }
                         } while( count > 0 );
