@@ -203,8 +203,7 @@ namespace CYVENIA.Chart
                 start = line.IndexOf(":", line.IndexOf('{')) + 1;
             }
             len = line.IndexOf(',', start) - start;
-            string value = line.Substring(start, len);
-            return value;
+            return line.Substring(start, len);
         }
     }
 }

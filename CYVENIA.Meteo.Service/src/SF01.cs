@@ -328,8 +328,8 @@ namespace CYVENIA.Meteo.Service
         {
             if (basevalue > 0)
             {
-                double temp1 = Math.Pow(10, (double)basevalue * Math.Log10(0.05) / Convert.ToDouble(visibility));
-                double temp2 = Math.Pow(10, (double)basevalue * Math.Log10(0.05) / Convert.ToDouble(correction)) / temp1 * coefficient;
+                double temp1 = Math.Pow(10, basevalue * Math.Log10(0.05) / visibility);
+                double temp2 = Math.Pow(10, basevalue * Math.Log10(0.05) / correction) / temp1 * coefficient;
                 if (temp2 > 0.8 && temp2 < 1.2)
                 {
                     return temp2;

@@ -54,11 +54,11 @@ namespace CYVENIA.Meteo.Service {
             Array.Copy(packet, newpacket, newpacket.Length);
 
             // Only packets starting with '3', '0' or 's' are accepted as coming from this device.
-            if(newpacket[0] != (byte)'3' && newpacket[0] != (byte)'0' && newpacket[0] != 's')
+            if(newpacket[0] != '3' && newpacket[0] != '0' && newpacket[0] != 's')
                 throw new ArgumentOtherDeviceException();
 
             // The temperature is always read from the last 3 bytes, whatever the packet length.
-            temperature = new Temperature(Custom.GetDouble(newpacket, (int)(newpacket.Length - 3), (byte)3));
+            temperature = new Temperature(Custom.GetDouble(newpacket, newpacket.Length - 3, 3));
 
             // Subchannels above 1 sit in consecutive 6-byte fields from offset 3, so subchannel 2
             // starts at offset 9.
@@ -66,14 +66,14 @@ namespace CYVENIA.Meteo.Service {
                 if(newpacket.Length < 3 + 6 * subchannel + 3)
                     throw new ArgumentOtherDeviceException();
 
-                this.Readin(Custom.GetDouble(newpacket, (int)(3 + 6 * (subchannel - 1)), (byte)6, (byte)3));
+                this.Readin(Custom.GetDouble(newpacket, 3 + 6 * (subchannel - 1), 6, 3));
             } else if(newpacket.Length > 11) {
-                this.Readin(Custom.GetDouble(newpacket, 3, (byte)6, (byte)3));
+                this.Readin(Custom.GetDouble(newpacket, 3, 6, 3));
             } else {
                 // In the short 11-byte form the sign is sent separately in byte 1, with '2'
                 // meaning negative; the value uses 5 characters.
-                int sign = (newpacket[1] == (byte)'2' ? -1 : 1);
-                this.Readin(sign * Custom.GetDouble(newpacket, 3, (byte)5, (byte)3));
+                int sign = (newpacket[1] == '2' ? -1 : 1);
+                this.Readin(sign * Custom.GetDouble(newpacket, 3, 5, 3));
             }
         }
 
