@@ -316,7 +316,7 @@ namespace CYVENIA.Meteo.D6272
                 iView.Status = answer;
                 // The score is recalculated on every packet from the files on disk, so it includes
                 // the reading recorded just above.
-                CulcScore();
+                CalcScore();
             }
 
             // Если истекло время ожидания принятия пакета
@@ -393,7 +393,7 @@ namespace CYVENIA.Meteo.D6272
         /// <summary>
         /// Подсчет балла за последний интервал времени (GlobalData.TimeInMin минут).
         /// </summary>
-        private void CulcScore()
+        private void CalcScore()
         {
             DateTime dtCur = DateTime.Now;
             DateTime dtPrev = dtCur.AddMinutes(-GlobalData.TimeInMin);
@@ -596,8 +596,8 @@ namespace CYVENIA.Meteo.D6272
                     // "key" = "value" form that the parser below reads back.
                     using (StreamWriter sw = new StreamWriter(GlobalData.PathToScoreSettings, false, System.Text.Encoding.Default))
                     {
-                        sw.WriteLine("\"Type\" = \"" + GlobalData.IsAMCTypeOfScore.ToString() + "\"");
-                        sw.WriteLine("\"TimeInMin\" = \"" + GlobalData.TimeInMin.ToString() + "\"");
+                        sw.WriteLine("\"" + GlobalData.KeyTypeOfScore + "\" = \"" + GlobalData.IsAMCTypeOfScore.ToString() + "\"");
+                        sw.WriteLine("\"" + GlobalData.KeyTimeInMin + "\" = \"" + GlobalData.TimeInMin.ToString() + "\"");
                     }
                 }
 
@@ -651,7 +651,7 @@ namespace CYVENIA.Meteo.D6272
 
                         switch (first)
                         {
-                            case "Type":
+                            case GlobalData.KeyTypeOfScore:
                                 // Any value other than "True", including a missing one, sets the
                                 // type to false.
                                 if (second == "True")
@@ -667,7 +667,7 @@ namespace CYVENIA.Meteo.D6272
                                     GlobalData.IsAMCTypeOfScore = false;
                                 }
                                 break;
-                            case "TimeInMin":
+                            case GlobalData.KeyTimeInMin:
                                 int timeStr = 0;
                                 int TimeInMin = 0;
 
