@@ -43,12 +43,12 @@ namespace CYVENIA.Chart
         //Нажатие кнопки мыши
         #region Mouse
         double XStartPosition, YStartPosition;
-        MouseEventArgs MouseDawnArgument;
+        MouseEventArgs MouseDownArgument;
         private void myChart_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
             {
-                MouseDawnArgument = e;
+                MouseDownArgument = e;
                 XStartPosition = ChartAreas[0].AxisX.ScaleView.Position;
                 YStartPosition = ChartAreas[0].AxisY.ScaleView.Position;
             }
@@ -60,8 +60,8 @@ namespace CYVENIA.Chart
             {
                 // Offsets are measured from the press point and the positions saved at press time,
                 // not from the previous move, so rounding does not pile up during a drag.
-                double XMoveStep = XFactor * (MouseDawnArgument.X - e.X);
-                double YMoveStep = YFactor * (MouseDawnArgument.Y - e.Y);
+                double XMoveStep = XFactor * (MouseDownArgument.X - e.X);
+                double YMoveStep = YFactor * (MouseDownArgument.Y - e.Y);
                 // Y is kept to one decimal place, as in Zoom, so the value axis stays on tidy
                 // bounds.
                 YMoveStep = Math.Round(YMoveStep, 1);
@@ -116,8 +116,8 @@ namespace CYVENIA.Chart
             double MouseY = ChartAreas[0].AxisY.PixelPositionToValue(YPixelPosition);
 
             //Получим координаты мыши в процентах
-            double posXFiction = (MouseX - XView) / XSize;
-            double posYFiction = (MouseY - YView) / YSize;
+            double posXFraction = (MouseX - XView) / XSize;
+            double posYFraction = (MouseY - YView) / YSize;
 
             //Магнифицируем
             XSize /= magnification;
@@ -134,8 +134,8 @@ namespace CYVENIA.Chart
             { InSize(); return; }
 
             //Получим координаты левого нижнего угла после магнификации
-            MouseX -= posXFiction * XSize;
-            MouseY -= posYFiction * YSize;
+            MouseX -= posXFraction * XSize;
+            MouseY -= posYFraction * YSize;
 
             MouseY = Math.Round(MouseY, 1);
             YSize = Math.Round(YSize, 1);

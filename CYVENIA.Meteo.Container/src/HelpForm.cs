@@ -16,8 +16,8 @@ namespace CYVENIA.Meteo.Container
         {
             // The help text is an embedded RTF resource, so it loads from memory with no file on
             // disk.
-            MemoryStream rFb = new MemoryStream(Properties.Resources._1530_100230519_6272_02__TelnerenMeteoCL__);
-            richTextBox1.LoadFile(rFb, RichTextBoxStreamType.RichText);
+            MemoryStream rtfStream = new MemoryStream(Properties.Resources._1530_100230519_6272_02__TelnerenMeteoCL__);
+            richTextBox1.LoadFile(rtfStream, RichTextBoxStreamType.RichText);
         }
     }
 }

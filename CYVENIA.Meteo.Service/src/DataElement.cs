@@ -8,7 +8,7 @@ namespace CYVENIA.Meteo.Service
         /// Taken from the local clock when the element is created, not when the packet was sent.
         /// </summary>
         private readonly DateTime time = DateTime.Now;
-        private static bool grincheck = true;
+        private static bool checkUTC = true;
 
         /// <summary>
         /// Location and time settings are static, so every element and every call shares them.
@@ -78,11 +78,11 @@ namespace CYVENIA.Meteo.Service
         {
             get
             {
-               return grincheck;
+               return checkUTC;
             }
             set
             {
-                grincheck = value;
+                checkUTC = value;
             }
         }
         public static DateTime TrueTimeCalculation(bool need_calc, DateTime Inp_Time)
@@ -104,7 +104,7 @@ namespace CYVENIA.Meteo.Service
 
             // Adds the local UTC offset to the input. The daily basis above was already computed
             // from the unshifted time.
-            if (grincheck)
+            if (checkUTC)
             {
                 Inp_Time = Inp_Time.Add(Inp_Time - Inp_Time.ToUniversalTime());
             }
@@ -122,7 +122,7 @@ namespace CYVENIA.Meteo.Service
         {
             DateTime local_time;
 
-            if (grincheck)
+            if (checkUTC)
             {
                 local_time  = Inp_Time;
             }
@@ -146,7 +146,7 @@ namespace CYVENIA.Meteo.Service
 
             int Td = 0;
              
-            if (grincheck)   
+            if (checkUTC)   
                             Td = 0;
             else
             Td = Inp_Time.Hour - local_time.Hour; //"local" time to Greenwich conv

@@ -104,7 +104,7 @@ namespace CYVENIA.Meteo
         /// <summary>
         /// Если шторм
         /// </summary>
-        public bool Sthorm { set { Color color = DefaultColor; ForeColor = value == true ? StormColor : color; } }
+        public bool Storm { set { Color color = DefaultColor; ForeColor = value == true ? StormColor : color; } }
         /// <summary>
         /// Clean up any resources being used.
         /// </summary>		

@@ -21,7 +21,7 @@ namespace CYVENIA.Report
             Major = GetMajorValue(YamlLine);
             Minor1 = GetMinor1Value(YamlLine);
             Minor2 = GetMinor2Value(YamlLine);
-            Status = GetSatus(YamlLine);
+            Status = GetStatus(YamlLine);
             Flags = GetFlagsValue(YamlLine);
         }
 
@@ -113,7 +113,7 @@ namespace CYVENIA.Report
             return null;
         }
         
-        private static string GetSatus(string line)
+        private static string GetStatus(string line)
         {
             int first = line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf(':', line.IndexOf('{')) + 1) + 1) + 1);
             if (first > line.IndexOf('{'))

@@ -8,7 +8,7 @@ namespace CYVENIA.Meteo.D6272
              /// For index equal to hex.Length with length zero, all checks pass and the result is
              /// the empty-range value.
              /// </summary>
-             private static void CheckCrcMetodArguments(byte[] hex, int index, int length)
+             private static void CheckCrcMethodArguments(byte[] hex, int index, int length)
         {
             if (hex == null) throw new ArgumentNullException("hex");
             if (hex.Length < 2) throw new ArgumentOutOfRangeException("hex", "Array length must be more than 2 elements");
@@ -26,7 +26,7 @@ namespace CYVENIA.Meteo.D6272
         /// <exception cref="System.ArgumentOutOfRangeException">hex.length is less than 2 or index/lenght is less than 0 or grather than array length</exception>
         public static Int32 Crc16(Byte[] hex, Int32 index, Int32 length)
         {
-            CheckCrcMetodArguments(hex, index, length);
+            CheckCrcMethodArguments(hex, index, length);
             Int32 tmp = 0;
             Int32 crc1 = 0;
             Int32 crc = 0;

@@ -61,7 +61,7 @@ namespace CYVENIA.Meteo.D6272
 
             double? criterion = average == null ? null : presenter.ApplyStormCriteria(average.Value, false);
             storm = criterion != null;
-            averageLabel.Sthorm = storm.Value;
+            averageLabel.Storm = storm.Value;
             if (Storm != null)
                 Storm(this, new StormEventArgs(criterion, false));
         }
